@@ -1,4 +1,3 @@
-using MarketingPlatform.Client.Dal.ProductManage;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -11,7 +11,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Forms;
 using System.Windows.Media.Animation;
-using WPFCustomMessageBox;
 using Xceed.Wpf.Toolkit;
 using Application = System.Windows.Application;
 using MessageBox = System.Windows.MessageBox;

@@ -1,5 +1,4 @@
 using MarketingPlatform.Client.Model;
-using MarketingPlatform.Client.Services;
 using Newtonsoft.Json;
 using System;
 using System.Threading.Tasks;

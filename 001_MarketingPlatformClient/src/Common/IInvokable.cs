@@ -1,0 +1,7 @@
+namespace MarketingPlatform.Client.Common
+{
+    public interface IInvokable<T>
+    {
+        T Invoke();
+    }
+}
