@@ -19,6 +19,11 @@ namespace MarketingPlatform.Client
             BtnStartService.RaiseEvent(new RoutedEventArgs(ButtonBase.ClickEvent));
         }
 
+        public void JumpToAccount()
+        {
+            BtnAccount.RaiseEvent(new RoutedEventArgs(ButtonBase.ClickEvent));
+        }
+
         /// <summary>
         /// Asks with 确定/取消; true for 确定.
         /// </summary>
