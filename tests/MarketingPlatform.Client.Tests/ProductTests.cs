@@ -1,0 +1,40 @@
+using MarketingPlatform.Client.Keywords;
+using System.Linq;
+using Xunit;
+
+namespace MarketingPlatform.Client.Tests
+{
+    public class ProductTests
+    {
+        [Fact]
+        public void ProductInfoViewModelChecksOnlyWhenAskedAndDraftsSkipRequiredChecks()
+        {
+            var model = new ProductInfoViewModel();
+            Assert.Equal("", model["ProductName"]);
+            Assert.False(model.HasError);
+
+            model.ShouldValidate = true;
+            Assert.Equal("“产品名称”是必填项！", model["ProductName"]);
+            Assert.Equal("“产品图片”是必选项！", model["HasProductImage"]);
+            Assert.Equal("“产品名称”是必填项！", model.FirstErrorMessage);
+
+            model.Reset();
+            model.IsSaveDraft = true;
+            Assert.Equal("", model["ProductName"]);
+            Assert.Equal("", model["HasProductImage"]);
+            Assert.False(model.HasError);
+            model.BrandName = new string('牌', 16);
+            Assert.Equal("“品牌名称”最长 15 个字符！", model["BrandName"]);
+            model.ProductKeywords = string.Join("，", Enumerable.Range(0, 201).Select(i => "词" + i));
+            Assert.Equal("“产品关键词”最多 200 个！", model["ProductKeywords"]);
+            Assert.Equal("“品牌名称”最长 15 个字符！", model.FirstErrorMessage);
+        }
+
+        [Fact]
+        public void GetProductKeywordsSplitsOnBothCommasAndDropsEmptyPieces()
+        {
+            Assert.Equal(new[] { "红茶", "绿茶", "tea" }, BusinessHelper.GetProductKeywords(" 红茶,绿茶，, tea ,，"));
+            Assert.Empty(BusinessHelper.GetProductKeywords(null));
+        }
+    }
+}
