@@ -30,6 +30,19 @@ namespace MarketingPlatform.Client.Tests
             Assert.Equal("“品牌名称”最长 15 个字符！", model.FirstErrorMessage);
         }
 
+        [Theory]
+        [InlineData(ProductStatus.Draft, true, false, true, false, false, false)]
+        [InlineData(ProductStatus.ToAudit, false, true, false, false, false, false)]
+        [InlineData(ProductStatus.Failure, true, false, true, false, false, false)]
+        [InlineData(ProductStatus.Success, true, false, false, true, true, false)]
+        [InlineData(ProductStatus.Suspension, true, false, false, true, false, true)]
+        public void ProductRecordActionsFollowTheStatus(ProductStatus status, bool edit, bool recall, bool delete, bool releaseOption, bool suspend, bool resume)
+        {
+            var record = new ProductRecordInfo { Status = status };
+            Assert.Equal(new[] { edit, recall, delete, releaseOption, suspend, resume },
+                new[] { record.CanEdit, record.CanRecall, record.CanDelete, record.CanSetReleaseOption, record.CanSuspend, record.CanContinue });
+        }
+
         [Fact]
         public void GetProductKeywordsSplitsOnBothCommasAndDropsEmptyPieces()
         {
