@@ -807,6 +807,7 @@ namespace MarketingPlatform.Client.Keywords
 
         private void SetUnavailableInfo(string description, string buttonText)
         {
+            MainWrapper.Visibility = Visibility.Collapsed;
             UnavailableWrapper.Visibility = Visibility.Visible;
             UnavailableWrapper.SetServiceUnavailable(description, buttonText);
         }
