@@ -1,0 +1,74 @@
+using MarketingPlatform.Client.Common;
+using MarketingPlatform.Client.Model;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.Json;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace MarketingPlatform.Client.Tests
+{
+    [Collection("HttpClientHelper")]
+    public class HttpClientHelperTests
+    {
+        /// <summary>
+        /// Answers each request with a BaseModel whose Result describes it; the second reply
+        /// carries a new token.
+        /// </summary>
+        private static Task Echo(HttpListener listener, int count)
+        {
+            return Task.Run(() =>
+            {
+                for (var i = 0; i < count; i++)
+                {
+                    var context = listener.GetContext();
+                    var request = context.Request;
+                    var body = new StreamReader(request.InputStream).ReadToEnd();
+                    var text = $"{request.HttpMethod} {request.RawUrl} {request.Headers["token"]} {request.ContentType} {body}".TrimEnd();
+                    var reply = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(new { Code = 0, Msg = "", Result = text }));
+                    if (i == 1)
+                    {
+                        context.Response.Headers["token"] = "t2";
+                    }
+                    context.Response.OutputStream.Write(reply, 0, reply.Length);
+                    context.Response.Close();
+                }
+            });
+        }
+
+        [Fact]
+        public void RequestFormsCarryTheTokenAndComeBackAsBaseModel()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            using (var listener = new HttpListener())
+            {
+                listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+                listener.Start();
+                var server = Echo(listener, 3);
+                HttpClientHelper.ServerAddress = $"http://127.0.0.1:{port}/";
+                HttpClientHelper.LastToken = "t1";
+
+                var get = HttpClientHelper.GetResponseWithJsonAccept<BaseModel<string>>("api/a?x=1",
+                    new[] { new KeyValuePair<string, string>("k", "v w"), new KeyValuePair<string, string>("n", null) });
+                Assert.Equal("GET /api/a?x=1&k=v%20w&n= t1", get.Result);
+
+                var post = HttpClientHelper.PostResponseWithJsonAccept<BaseModel<string>>("api/b", new[] { new KeyValuePair<string, string>("名", "值") });
+                Assert.Equal("POST /api/b t1 application/x-www-form-urlencoded %E5%90%8D=%E5%80%BC", post.Result);
+
+                var json = HttpClientHelper.PostJsonWithJsonAccept<BaseModel<string>>("api/c", "{\"a\":1}");
+                Assert.True(json.IsSuccess);
+                Assert.Equal("POST /api/c t2 application/json {\"a\":1}", json.Result);
+                Assert.True(server.Wait(5000));
+            }
+
+            HttpClientHelper.ServerAddress = $"http://127.0.0.1:{port}/";
+            Assert.Null(HttpClientHelper.GetResponseWithJsonAccept<BaseModel<string>>("api/a"));
+        }
+    }
+}
