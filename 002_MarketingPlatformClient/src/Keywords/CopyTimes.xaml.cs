@@ -10,10 +10,10 @@ namespace MarketingPlatform.Client.Keywords
     /// </summary>
     public partial class CopyTimes : StackPanel
     {
-        public int Times
-        {
-            get { return (int)ComboboxTimes.SelectedItem; }
-        }
+        /// <summary>
+        /// Set on 确定; a plain value, so it can be read off the UI thread.
+        /// </summary>
+        public int Times { get; private set; }
 
         public CopyTimes(int maxCopy)
         {
@@ -26,6 +26,7 @@ namespace MarketingPlatform.Client.Keywords
 
         private void BtnOk_Click(object sender, RoutedEventArgs e)
         {
+            Times = (int)ComboboxTimes.SelectedItem;
             ThirdLevelMenuButtonDialog.Close(this, true);
         }
 
