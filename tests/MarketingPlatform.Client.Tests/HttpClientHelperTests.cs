@@ -69,6 +69,9 @@ namespace MarketingPlatform.Client.Tests
 
             HttpClientHelper.ServerAddress = $"http://127.0.0.1:{port}/";
             Assert.Null(HttpClientHelper.GetResponseWithJsonAccept<BaseModel<string>>("api/a"));
+            var result = Service.GetCurrentKeywordsService();
+            Assert.Equal(int.MinValue, result.Code);
+            Assert.Equal("当前网络不可用，请检查你的网络设置", result.Msg);
         }
     }
 }
