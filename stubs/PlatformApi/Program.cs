@@ -10,7 +10,7 @@ var builder = WebApplication.CreateBuilder(args);
 builder.Services.ConfigureHttpJsonOptions(o => o.SerializerOptions.PropertyNamingPolicy = null);
 var app = builder.Build();
 
-var data = JsonSerializer.Deserialize<PlatformData>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.json")));
+var data = JsonSerializer.Deserialize<PlatformData>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.json")), new JsonSerializerOptions { ReadCommentHandling = JsonCommentHandling.Skip });
 var user = data.User;
 var images = new ConcurrentDictionary<string, byte[]>();
 
