@@ -35,34 +35,46 @@ namespace MarketingPlatform.Client
             }
         }
 
+        /// <summary>
+        /// Opens the address in the browser; one without a scheme, as CheckUrl allows, opens as http://.
+        /// </summary>
         public static void StartBrowser(string url)
         {
-            Process.Start(url);
+            Process.Start(url.IndexOf("://", StringComparison.Ordinal) < 0 ? "http://" + url.Trim() : url);
         }
 
         /// <summary>
-        /// The encoding its byte order mark names, else GB2312.
+        /// The encoding its byte order mark names; without one UTF-8 when all of the file decodes
+        /// as strict UTF-8, else GB2312.
         /// </summary>
         public static Encoding GetEncoding(string fileName)
         {
-            var bom = new byte[4];
-            using (var fs = File.OpenRead(fileName))
+            var bytes = File.ReadAllBytes(fileName);
+            if (bytes.Length < 3)
             {
-                fs.Read(bom, 0, 4);
+                Array.Resize(ref bytes, 3);
             }
-            if (bom[0] == 0xEF && bom[1] == 0xBB && bom[2] == 0xBF)
+            if (bytes[0] == 0xEF && bytes[1] == 0xBB && bytes[2] == 0xBF)
             {
                 return Encoding.UTF8;
             }
-            if (bom[0] == 0xFF && bom[1] == 0xFE)
+            if (bytes[0] == 0xFF && bytes[1] == 0xFE)
             {
                 return Encoding.Unicode;
             }
-            if (bom[0] == 0xFE && bom[1] == 0xFF)
+            if (bytes[0] == 0xFE && bytes[1] == 0xFF)
             {
                 return Encoding.BigEndianUnicode;
             }
-            return Encoding.GetEncoding("GB2312");
+            try
+            {
+                new UTF8Encoding(false, true).GetString(bytes);
+                return Encoding.UTF8;
+            }
+            catch (DecoderFallbackException)
+            {
+                return Encoding.GetEncoding("GB2312");
+            }
         }
 
         /// <summary>
@@ -125,6 +137,9 @@ namespace MarketingPlatform.Client
                 }
             }
             catch (IOException)
+            {
+            }
+            catch (UnauthorizedAccessException)
             {
             }
         }

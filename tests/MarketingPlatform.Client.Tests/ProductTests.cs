@@ -1,5 +1,7 @@
 using MarketingPlatform.Client.Keywords;
+using System.IO;
 using System.Linq;
+using System.Text;
 using Xunit;
 
 namespace MarketingPlatform.Client.Tests
@@ -48,6 +50,26 @@ namespace MarketingPlatform.Client.Tests
         {
             Assert.Equal(new[] { "红茶", "绿茶", "tea" }, BusinessHelper.GetProductKeywords(" 红茶,绿茶，, tea ,，"));
             Assert.Empty(BusinessHelper.GetProductKeywords(null));
+        }
+
+        [Fact]
+        public void KeywordFileEncodingIsTheBomsElseStrictUtf8ElseGb2312()
+        {
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+            var fileName = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(fileName, "红茶,绿茶", new UTF8Encoding(true));
+                Assert.Equal("utf-8", Util.GetEncoding(fileName).WebName);
+                File.WriteAllText(fileName, "红茶,绿茶", new UTF8Encoding(false));
+                Assert.Equal("utf-8", Util.GetEncoding(fileName).WebName);
+                File.WriteAllBytes(fileName, Encoding.GetEncoding("GB2312").GetBytes("红茶,绿茶"));
+                Assert.Equal("gb2312", Util.GetEncoding(fileName).WebName);
+            }
+            finally
+            {
+                File.Delete(fileName);
+            }
         }
     }
 }

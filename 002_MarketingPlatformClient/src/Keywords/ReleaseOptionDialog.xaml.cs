@@ -35,7 +35,7 @@ namespace MarketingPlatform.Client.Keywords
                 CheckBoxAddIntroduction.IsChecked = model.CustomerExt;
                 CheckBoxCombineIntroduction.IsChecked = model.IsCombinIntro;
                 CheckBoxReleaseWithImage.IsChecked = model.IsIssuePicture;
-            });
+            }, () => DialogResult = false);
         }
 
         private void BtnOk_Click(object sender, RoutedEventArgs e)
@@ -62,9 +62,9 @@ namespace MarketingPlatform.Client.Keywords
 
         /// <summary>
         /// Runs the call off the UI thread with the dialog disabled; success hands on the result,
-        /// failure shows the server's message.
+        /// failure shows the server's message and then runs failed, when one is given.
         /// </summary>
-        private void Run<T>(Func<BaseModel<T>> call, Action<T> success)
+        private void Run<T>(Func<BaseModel<T>> call, Action<T> success, Action failed = null)
         {
             IsEnabled = false;
             Task.Factory.StartNew(call, CancellationToken.None, TaskCreationOptions.None, CustomTaskScheduler.Current).ContinueWith(t =>
@@ -78,6 +78,7 @@ namespace MarketingPlatform.Client.Keywords
                 else
                 {
                     ThirdLevelMenuButtonDialog.ShowErrorMessage(this, result.Code, result.Msg);
+                    failed?.Invoke();
                 }
             }, TaskScheduler.FromCurrentSynchronizationContext());
         }

@@ -138,7 +138,7 @@ namespace MarketingPlatform.Client.Keywords
                 B2BAccountRecordModel[] rows = getRecordsModel.Result.Rows;
                 if (rows.Length == 0)
                 {
-                    SetUnavailableInfo("暂无数据", "", 0);
+                    SetUnavailableInfo("暂无数据", "新增", 0);
                 }
                 else
                 {
@@ -226,10 +226,13 @@ namespace MarketingPlatform.Client.Keywords
 
         private void BtnUnavailableButton_Click(object sender, RoutedEventArgs e)
         {
-            // Only code 1, the service-not-bought state, has a button action; the no-data state
-            // (code 0) does nothing on click.
+            // Code 1, the service-not-bought state, opens the service screen; the no-data state
+            // (code 0) adds an account as 新增 does.
             switch (_code)
             {
+                case 0:
+                    BtnAdd_Click(sender, e);
+                    break;
                 case 1:
                     MainWindow.Current.JumpToKeywordsStartService();
                     break;
