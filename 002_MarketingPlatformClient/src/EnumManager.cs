@@ -197,11 +197,7 @@ namespace MarketingPlatform.Client
         three_five =  1, //3-5分钟
         [System.ComponentModel.Description("5-10分钟")]
         five_ten =    2,
-        /// <summary>
-        /// ten_twenty reuses the 5-10 minutes label, so descriptions here do not tell it apart from
-        /// five_ten.
-        /// </summary>
-        [System.ComponentModel.Description("5-10分钟")]
+        [System.ComponentModel.Description("10-20分钟")]
         ten_twenty =  3
     }
     

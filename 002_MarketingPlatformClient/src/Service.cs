@@ -871,7 +871,7 @@ namespace MarketingPlatform.Client
                 new KeyValuePair<string, string>("NodeId", string.Format("{0}", model.NodeId)), new KeyValuePair<string, string>("JobName", model.JobName),
                 new KeyValuePair<string, string>("JobNum", string.Format("{0}", model.JobNum)), new KeyValuePair<string, string>("WorkType", model.WorkType),
                 new KeyValuePair<string, string>("WorkPlace", model.WorkPlace), new KeyValuePair<string, string>("Edu", model.Edu),
-                new KeyValuePair<string, string>("Salary", model.Salary), new KeyValuePair<string, string>("Salary", string.Format("{0}", model.Negotiable)),
+                new KeyValuePair<string, string>("Salary", model.Salary), new KeyValuePair<string, string>("Negotiable", string.Format("{0}", model.Negotiable)),
                 new KeyValuePair<string, string>("WorkYear", model.WorkYear), new KeyValuePair<string, string>("Age", model.Age),
                 new KeyValuePair<string, string>("Desc", model.Desc), new KeyValuePair<string, string>("Province", model.Province),
                 new KeyValuePair<string, string>("ProvinceId", model.ProvinceId), new KeyValuePair<string, string>("City", model.City),
@@ -1006,7 +1006,7 @@ namespace MarketingPlatform.Client
         /// </summary>
         internal static BaseModel<object> ToggleWebsiteServiceEnabled(int id)
         {
-            return PostServiceResult<object>(string.Format("api/cms/channel/disorena/{0}", id));
+            return PostServiceResult<object>(string.Format("api/cms/service/disorena/{0}", id));
         }
         #endregion 网站管理/服务案例
 
@@ -1154,7 +1154,7 @@ namespace MarketingPlatform.Client
         /// </summary>
         internal static BaseModel<object> ToggleWebsiteOnlineCustomServiceEnabled(int id)
         {
-            return PostServiceResult<object>(string.Format("api/systemset/cs/disorena//{0}", id));
+            return PostServiceResult<object>(string.Format("api/systemset/cs/disorena/{0}", id));
         }
         #endregion 网站设置/在线客服设置
 

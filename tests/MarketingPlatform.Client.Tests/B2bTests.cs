@@ -40,7 +40,7 @@ namespace MarketingPlatform.Client.Tests
 
             model.ShouldValidate = true;
             Assert.Equal("“B2B网站名称”是必填项！", model["Name"]);
-            Assert.Equal("“网址”格式不正确！", model["Website"]);
+            Assert.Equal("“网址”是必填项！", model["Website"]);
             Assert.Equal("", model["StoreAddress"]);
             Assert.Equal("“B2B网站名称”是必填项！", model.FirstErrorMessage);
 

@@ -16,19 +16,22 @@ namespace MarketingPlatform.Client.Tests
     {
         /// <summary>
         /// Answers each request with a BaseModel whose Result describes it; the second reply
-        /// carries a new token.
+        /// carries a new token. Without answer the replies are empty, and the task gives the
+        /// requests it saw.
         /// </summary>
-        private static Task Echo(HttpListener listener, int count)
+        private static Task<List<string>> Echo(HttpListener listener, int count, bool answer = true)
         {
             return Task.Run(() =>
             {
+                var seen = new List<string>();
                 for (var i = 0; i < count; i++)
                 {
                     var context = listener.GetContext();
                     var request = context.Request;
                     var body = new StreamReader(request.InputStream).ReadToEnd();
                     var text = $"{request.HttpMethod} {request.RawUrl} {request.Headers["token"]} {request.ContentType} {body}".TrimEnd();
-                    var reply = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(new { Code = 0, Msg = "", Result = text }));
+                    seen.Add(text);
+                    var reply = Encoding.UTF8.GetBytes(answer ? JsonSerializer.Serialize(new { Code = 0, Msg = "", Result = text }) : "");
                     if (i == 1)
                     {
                         context.Response.Headers["token"] = "t2";
@@ -36,20 +39,28 @@ namespace MarketingPlatform.Client.Tests
                     context.Response.OutputStream.Write(reply, 0, reply.Length);
                     context.Response.Close();
                 }
+                return seen;
             });
+        }
+
+        private static HttpListener Listen(out int port)
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            var listener = new HttpListener();
+            listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+            listener.Start();
+            return listener;
         }
 
         [Fact]
         public void RequestFormsCarryTheTokenAndComeBackAsBaseModel()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            using (var listener = new HttpListener())
+            int port;
+            using (var listener = Listen(out port))
             {
-                listener.Prefixes.Add($"http://127.0.0.1:{port}/");
-                listener.Start();
                 var server = Echo(listener, 3);
                 HttpClientHelper.ServerAddress = $"http://127.0.0.1:{port}/";
                 HttpClientHelper.LastToken = "t1";
@@ -72,6 +83,26 @@ namespace MarketingPlatform.Client.Tests
             var result = Service.GetCurrentKeywordsService();
             Assert.Equal(int.MinValue, result.Code);
             Assert.Equal("当前网络不可用，请检查你的网络设置", result.Msg);
+        }
+
+        [Fact]
+        public void WebsiteRequestsGoToTheirOwnPathWithEachFieldUnderItsName()
+        {
+            int port;
+            using (var listener = Listen(out port))
+            {
+                var server = Echo(listener, 3, false);
+                HttpClientHelper.ServerAddress = $"http://127.0.0.1:{port}/";
+                HttpClientHelper.LastToken = "t1";
+
+                Service.ToggleWebsiteServiceEnabled(7);
+                Service.AddOrEditWebsiteRecruitment(new WebsiteRecruitmentModel { Salary = "5000", Negotiable = true });
+                Service.ToggleWebsiteOnlineCustomServiceEnabled(7);
+                Assert.True(server.Wait(5000));
+                Assert.Equal("POST /api/cms/service/disorena/7 t1 application/x-www-form-urlencoded", server.Result[0]);
+                Assert.Contains("&Salary=5000&Negotiable=True&", server.Result[1]);
+                Assert.Equal("POST /api/systemset/cs/disorena/7 t2 application/x-www-form-urlencoded", server.Result[2]);
+            }
         }
     }
 }

@@ -13,7 +13,8 @@ namespace MarketingPlatform.Client.Keywords
 	public partial class AddProduct : Grid, IRefreshable, IClosable
 	{
 		/// <summary>
-		/// 0 while the product form is showing. SetUnavailableInfo sets it to 1.
+		/// 0 while the product form is showing. SetUnavailableInfo sets it to 1, and
+		/// ClearUnavailableInfo sets it back to 0.
 		/// </summary>
 		private int _code;
 
@@ -122,6 +123,7 @@ namespace MarketingPlatform.Client.Keywords
 		{
 			ProductInfo.Visibility = Visibility.Visible;
 			GridUnavailable.Visibility = Visibility.Collapsed;
+			_code = 0;
 		}
 
 		void SetUnavailableInfo(string text, string buttonText, int code)

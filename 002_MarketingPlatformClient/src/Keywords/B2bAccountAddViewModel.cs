@@ -86,10 +86,7 @@ namespace MarketingPlatform.Client.Keywords
                         case "Website":
                             if (string.IsNullOrWhiteSpace(this.Website))
                                 message = "“网址”是必填项！";
-                            // The out argument replaces any message set just above, so for Website
-                            // the returned text comes from this call or from the format message
-                            // below.
-                            if (!BusinessHelper.CheckUrl(this.Website, false, false, out message))
+                            else if (!BusinessHelper.CheckUrl(this.Website, false, false, out message))
                                 message = "“网址”格式不正确！";
                             break;
                         case "UserName":

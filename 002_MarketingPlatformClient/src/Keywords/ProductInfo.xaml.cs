@@ -992,10 +992,8 @@ namespace MarketingPlatform.Client.Keywords
             var result = ThirdLevelMenuButtonDialog.ShowDialog("查看关键词", keywordsView, null, true, SizeToContent.Manual, 955, 630, this);
             if (result == true)
             {
-                // The keyword list can change here without resetting
-                // _isKeywordsLastUpdatedByProductName, so older templates may still drive the next
-                // name edit.
                 _viewModel.ProductKeywords = keywordsView.Keywords;
+                _isKeywordsLastUpdatedByProductName = false;
                 SyncKeywordCount();
             }
         }
@@ -1423,7 +1421,7 @@ namespace MarketingPlatform.Client.Keywords
                     // the new name. Otherwise the template is rendered with the new name.
                     if (_viewModel.ProductName?.Trim().Length >= _previousProductName?.Trim().Length)
                     {
-                        if (keyword.IndexOf(_viewModel.ProductName?.Trim(), StringComparison.OrdinalIgnoreCase) > -1)
+                        if (keyword.IndexOf(_viewModel.ProductName?.Trim(), StringComparison.Ordinal) > -1)
                         {
                             keywords.Add(keyword);
                             // The template now uses the new name as its placeholder, so the next
@@ -1455,7 +1453,7 @@ namespace MarketingPlatform.Client.Keywords
                         // Same growth rule as line 1375: a keyword that already contains the
                         // longer new name is kept verbatim.
                         if (_viewModel.ProductName?.Trim().Length > _previousProductName?.Trim().Length
-                            && info.IndexOf(_viewModel.ProductName?.Trim(), StringComparison.OrdinalIgnoreCase) > -1)
+                            && info.IndexOf(_viewModel.ProductName?.Trim(), StringComparison.Ordinal) > -1)
                         {
                             keywordFormat = info.Replace(_viewModel.ProductName?.Trim(), "{0}");
                             keywords.Add(info);

@@ -24,6 +24,8 @@ namespace MarketingPlatform.Client.Keywords
 
         private int _code;
 
+        private int _listRequest;
+
         #endregion Fields
 
         #region Constructors
@@ -106,8 +108,9 @@ namespace MarketingPlatform.Client.Keywords
         /// <param name="pageIndex"></param>
         private void RefreshList(int pageIndex)
         {
-            // Unlike the account list there is no busy check here, so overlapping requests can
-            // finish in any order and the last one to finish wins.
+            // Unlike the account list there is no busy check here; overlapping requests can
+            // finish in any order, and only the reply to the last one is shown.
+            var request = ++_listRequest;
             ThirdLevelMenuButtonDialog.SetLoadingMaskVisible(this, true);
             Task.Factory.StartNew(
                 () => Service.GetAllB2bAccountPlatformList(_viewModel.OpenFilter.Code, pageIndex, 10),
@@ -116,6 +119,10 @@ namespace MarketingPlatform.Client.Keywords
                 Common.CustomTaskScheduler.Current
             ).ContinueWith(t =>
             {
+                if (request != _listRequest)
+                {
+                    return;
+                }
                 ThirdLevelMenuButtonDialog.SetLoadingMaskVisible(this, false);
                 BaseModel<B2BAccountListModel> result = t.Result;
                 if (result.IsSuccess)
