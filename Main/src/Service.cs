@@ -78,9 +78,9 @@ namespace MarketingPlatform.Client
         internal static BaseModel<object> EditUserInfo(UserModel userModel, bool isDraft)
         {
             var user = userModel.UserInfo;
-            var compant = userModel.CompanyInfo;
-            var logo = compant.CompanyLogo;
-            var license = compant.CompanyLicense;
+            var company = userModel.CompanyInfo;
+            var logo = company.CompanyLogo;
+            var license = company.CompanyLicense;
             // isDraft is formatted by string.Format, so it is sent as "True" or "False". The logo
             // and license values are the company's stored strings, passed through unchanged.
             return PostServiceResult<object>("api/user/center/edituser", new[] { new KeyValuePair<string, string>("isdraft", string.Format("{0}", isDraft)),
@@ -88,10 +88,10 @@ namespace MarketingPlatform.Client
                 new KeyValuePair<string, string>("contacts", user.Name), new KeyValuePair<string, string>("sex", user.Sex), new KeyValuePair<string, string>("tel", user.Tel),
                 new KeyValuePair<string, string>("mobile", user.Mobile), new KeyValuePair<string, string>("mobilebackup", user.MobileBackup), new KeyValuePair<string, string>("qq", user.QQ),
                 //company
-                new KeyValuePair<string, string>("company", compant.Name), new KeyValuePair<string, string>("industryid", compant.Industry),
-                new KeyValuePair<string, string>("website", compant.Website), new KeyValuePair<string, string>("address", compant.Address),
-                new KeyValuePair<string, string>("companylogo", logo), new KeyValuePair<string, string>("qrcode", compant.QRCode),
-                new KeyValuePair<string, string>("companylicense", license), new KeyValuePair<string, string>("introduce", compant.Introduce) });
+                new KeyValuePair<string, string>("company", company.Name), new KeyValuePair<string, string>("industryid", company.Industry),
+                new KeyValuePair<string, string>("website", company.Website), new KeyValuePair<string, string>("address", company.Address),
+                new KeyValuePair<string, string>("companylogo", logo), new KeyValuePair<string, string>("qrcode", company.QRCode),
+                new KeyValuePair<string, string>("companylicense", license), new KeyValuePair<string, string>("introduce", company.Introduce) });
         }
 
         /// <summary>
@@ -379,7 +379,7 @@ namespace MarketingPlatform.Client
         /// 新增B2B账号
         /// </summary>
         /// <param name="model">B2B账号信息</param>
-        internal static BaseModel<object> AdB2bAccount(B2BAccountModel model)
+        internal static BaseModel<object> AddB2bAccount(B2BAccountModel model)
         {
             // The account model is serialised here and goes through the string overload.
             return PostJson<object>("api/keywords/addb2baccount", JsonConvert.SerializeObject(model));
@@ -1394,11 +1394,11 @@ namespace MarketingPlatform.Client
         /// 获取发稿列表
         /// </summary>
         /// <param name="pageIndex">页数</param>
-        internal static BaseModel<IssuueListSiteModel> GetIssueListSite(int pageIndex, DateTime? startDate, DateTime? endDate, string title, string issueSource)
+        internal static BaseModel<IssueListSiteModel> GetIssueListSite(int pageIndex, DateTime? startDate, DateTime? endDate, string title, string issueSource)
         {
             // No page size is sent, so the server decides it. Missing dates and the title go to
             // the helper as null rather than as empty strings.
-            return GetServiceResult<IssuueListSiteModel>("api/site/getissuelist", new[] {
+            return GetServiceResult<IssueListSiteModel>("api/site/getissuelist", new[] {
                 new KeyValuePair<string, string>("pageIndex", string.Format("{0}", pageIndex)),
                 new KeyValuePair<string, string>("BeginTime", startDate?.ToString("yyyy-MM-dd")),
                 new KeyValuePair<string, string>("EndTime", endDate?.ToString("yyyy-MM-dd")),

@@ -42,7 +42,7 @@ namespace MarketingPlatform.Client.Keywords
                 Password = _viewModel.Password,
             };
             ThirdLevelMenuButtonDialog.SetLoadingMaskVisible(this, true);
-            Task.Factory.StartNew(() => Service.AdB2bAccount(model), CancellationToken.None, TaskCreationOptions.None, CustomTaskScheduler.Current).ContinueWith(t =>
+            Task.Factory.StartNew(() => Service.AddB2bAccount(model), CancellationToken.None, TaskCreationOptions.None, CustomTaskScheduler.Current).ContinueWith(t =>
             {
                 ThirdLevelMenuButtonDialog.SetLoadingMaskVisible(this, false);
                 var result = t.Result;

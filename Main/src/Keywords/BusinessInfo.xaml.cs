@@ -299,8 +299,8 @@ namespace MarketingPlatform.Client.Keywords
                         }
                         else
                         {
-                            var Model = t.Result;
-                            if (Model.IsSuccess)
+                            var response = t.Result;
+                            if (response.IsSuccess)
                             {
                                 ThirdLevelMenuButtonDialog.ShowMessage(this, "发布成功", "", true);
                                 // After a successful publish the form is cleared, and then the
@@ -310,7 +310,7 @@ namespace MarketingPlatform.Client.Keywords
                             }
                             else
                             {
-                                ThirdLevelMenuButtonDialog.ShowErrorMessage(this, Model.Code, Model.Msg);
+                                ThirdLevelMenuButtonDialog.ShowErrorMessage(this, response.Code, response.Msg);
                             }
                         }
                     }, TaskScheduler.FromCurrentSynchronizationContext());
@@ -519,8 +519,8 @@ namespace MarketingPlatform.Client.Keywords
 
             var fileNames = fileDialog.FileNames.Take(processCount).ToArray();
             var errorMsgs = new string[fileNames.Length];
-            var errorMsgs2 = new string[fileNames.Length];
-            AddImageBatch(imageInfoAdd, fileNames, 0, errorMsgs, errorMsgs2);
+            var errorDetails = new string[fileNames.Length];
+            AddImageBatch(imageInfoAdd, fileNames, 0, errorMsgs, errorDetails);
         }
 
         /// <summary>
@@ -529,7 +529,7 @@ namespace MarketingPlatform.Client.Keywords
         /// exactly one of two ways: it moves on to the next file, or it calls AddImageBatchComplete
         /// after the last one. This holds on both the success and the failure path.
         /// </summary>
-        private void AddImageBatch(ImageRecord imageInfoAdd, string[] fileNames, int index, string[] errorMsgs, string[] errorMsgs2)
+        private void AddImageBatch(ImageRecord imageInfoAdd, string[] fileNames, int index, string[] errorMsgs, string[] errorDetails)
         {
             var filePath = fileNames[index];
 
@@ -598,7 +598,7 @@ namespace MarketingPlatform.Client.Keywords
                             // own title and detail slot. A slot left null means that file
                             // succeeded.
                             errorMsgs[index] = "上传图片失败！";
-                            errorMsgs2[index] = exceptionMsg;
+                            errorDetails[index] = exceptionMsg;
                         }
                         else if (!t.Result.IsSuccess)
                         {
@@ -607,11 +607,11 @@ namespace MarketingPlatform.Client.Keywords
 
                         if (index < fileNames.Length - 1)
                         {
-                            AddImageBatch(imageInfoAdd, fileNames, index + 1, errorMsgs, errorMsgs2);
+                            AddImageBatch(imageInfoAdd, fileNames, index + 1, errorMsgs, errorDetails);
                         }
                         else
                         {
-                            AddImageBatchComplete(errorMsgs, errorMsgs2);
+                            AddImageBatchComplete(errorMsgs, errorDetails);
                         }
                     }, TaskScheduler.FromCurrentSynchronizationContext());
                 }
@@ -627,15 +627,15 @@ namespace MarketingPlatform.Client.Keywords
                 }
                 Logger.Log(Logger.GetExceptionDetails(ex));
                 errorMsgs[index] = "上传图片失败！";
-                errorMsgs2[index] = ex.Message;
+                errorDetails[index] = ex.Message;
 
                 if (index < fileNames.Length - 1)
                 {
-                    AddImageBatch(imageInfoAdd, fileNames, index + 1, errorMsgs, errorMsgs2);
+                    AddImageBatch(imageInfoAdd, fileNames, index + 1, errorMsgs, errorDetails);
                 }
                 else
                 {
-                    AddImageBatchComplete(errorMsgs, errorMsgs2);
+                    AddImageBatchComplete(errorMsgs, errorDetails);
                 }
             }
         }
@@ -644,7 +644,7 @@ namespace MarketingPlatform.Client.Keywords
         /// SyncImage runs once after the whole batch rather than after each file. Only the first
         /// failure is shown, so the user gets one message even when several files failed.
         /// </summary>
-        private void AddImageBatchComplete(string[] errorMsgs, string[] errorMsgs2)
+        private void AddImageBatchComplete(string[] errorMsgs, string[] errorDetails)
         {
             _viewModel.NotifyHasProductImageChanged();
             SyncImage();
@@ -653,7 +653,7 @@ namespace MarketingPlatform.Client.Keywords
             {
                 if (!String.IsNullOrEmpty(errorMsgs[i]))
                 {
-                    ThirdLevelMenuButtonDialog.ShowMessage(this, errorMsgs[i], errorMsgs2[i]);
+                    ThirdLevelMenuButtonDialog.ShowMessage(this, errorMsgs[i], errorDetails[i]);
                     return;
                 }
             }

@@ -187,18 +187,18 @@ namespace MarketingPlatform.Client.Keywords
                     }
                 }
 
-                var checkBoxOption = new ReleaseOptionDialog();
-                checkBoxOption.Owner = Application.Current.MainWindow;
+                var releaseOptionDialog = new ReleaseOptionDialog();
+                releaseOptionDialog.Owner = Application.Current.MainWindow;
 
                 ThirdLevelMenuButtonDialog.SetLoadingMaskVisible(this, true);
-                var result = checkBoxOption.ShowDialog();
+                var result = releaseOptionDialog.ShowDialog();
                 ThirdLevelMenuButtonDialog.SetLoadingMaskVisible(this, false);
 
                 if (result == true)
                 {
-                    model.CustomerExt = checkBoxOption.CheckBoxAddIntroduction.IsChecked == true;
-                    model.IsCombinIntro = checkBoxOption.CheckBoxCombineIntroduction.IsChecked == true;
-                    model.IsIssuePicture = checkBoxOption.CheckBoxReleaseWithImage.IsChecked == true;
+                    model.CustomerExt = releaseOptionDialog.CheckBoxAddIntroduction.IsChecked == true;
+                    model.IsCombinIntro = releaseOptionDialog.CheckBoxCombineIntroduction.IsChecked == true;
+                    model.IsIssuePicture = releaseOptionDialog.CheckBoxReleaseWithImage.IsChecked == true;
 
                     ThirdLevelMenuButtonDialog.SetLoadingMaskVisible(this, true);
                     Task.Factory.StartNew(() =>
@@ -585,12 +585,12 @@ namespace MarketingPlatform.Client.Keywords
                     // Length is checked before trimming, so surrounding spaces count toward the
                     // byte limit.
                     List<string> keywordsOriginal = keywords.Where(p => !string.IsNullOrWhiteSpace(p) && encodingGb2312.GetByteCount(p) <= Const.MaxKeywordByteCount).Select(p => p.Trim()).Distinct(StringComparer.OrdinalIgnoreCase).ToList();
-                    List<string> keywordsAddtional = keywordsOriginal.Where(p => p.Contains(_viewModel.ProductName)).Except(currentKeywords).ToList();
+                    List<string> keywordsAdditional = keywordsOriginal.Where(p => p.Contains(_viewModel.ProductName)).Except(currentKeywords).ToList();
 
                     ThirdLevelMenuButtonDialog.SetLoadingMaskVisible(this, true);
                     Task.Factory.StartNew(() =>
                     {
-                        return CheckKeywords(keywordsAddtional);
+                        return CheckKeywords(keywordsAdditional);
                     }, CancellationToken.None, TaskCreationOptions.None, CustomTaskScheduler.Current).ContinueWith(t =>
                     {
                         ThirdLevelMenuButtonDialog.SetLoadingMaskVisible(this, false);
@@ -869,10 +869,10 @@ namespace MarketingPlatform.Client.Keywords
             }
 
             columnCount = ImageWrapper.ColumnDefinitions.Count;
-            var index2 = 0;
+            var index = 0;
             foreach (var item in _viewModel.ProductImageRecordList)
             {
-                var image = imageInfos[index2];
+                var image = imageInfos[index];
                 if (item.IsAdded)
                 {
                     if (item.Path != null && item.Path.StartsWith("http"))
@@ -911,9 +911,9 @@ namespace MarketingPlatform.Client.Keywords
                 {
                     image.Cursor = Cursors.Hand;
                 }
-                Grid.SetRow(image, index2 / columnCount);
-                Grid.SetColumn(image, index2 % columnCount);
-                index2++;
+                Grid.SetRow(image, index / columnCount);
+                Grid.SetColumn(image, index % columnCount);
+                index++;
             }
         }
 
@@ -1150,8 +1150,8 @@ namespace MarketingPlatform.Client.Keywords
             var capacity = Const.MaxImageCountKeywords - _viewModel.ProductImageRecordList.Count(p => p.IsAdded);
             var fileNames = dialog.FileNames.Take(capacity).ToArray();
             var errorMessages = new string[fileNames.Length];
-            var errorMessages2 = new string[fileNames.Length];
-            AddImageBatch(imageInfoAdd, fileNames, 0, errorMessages, errorMessages2);
+            var errorDetails = new string[fileNames.Length];
+            AddImageBatch(imageInfoAdd, fileNames, 0, errorMessages, errorDetails);
         }
 
         /// <summary>
@@ -1159,7 +1159,7 @@ namespace MarketingPlatform.Client.Keywords
         /// at a time. The first file fills the placeholder record; later files append new records.
         /// Errors are gathered per index, and only the first is shown at the end.
         /// </summary>
-        private void AddImageBatch(ProductImageRecord imageInfoAdd, string[] fileNames, int index, string[] errorMessages, string[] errorMessages2)
+        private void AddImageBatch(ProductImageRecord imageInfoAdd, string[] fileNames, int index, string[] errorMessages, string[] errorDetails)
         {
             var filePath = fileNames[index];
             var originalPath = imageInfoAdd.Path;
@@ -1241,7 +1241,7 @@ namespace MarketingPlatform.Client.Keywords
                         {
                             var msg = t.Exception?.InnerException?.Message;
                             errorMessages[index] = "上传图片失败！";
-                            errorMessages2[index] = msg;
+                            errorDetails[index] = msg;
                         }
                         else
                         {
@@ -1253,11 +1253,11 @@ namespace MarketingPlatform.Client.Keywords
 
                         if (index < fileNames.Length - 1)
                         {
-                            AddImageBatch(imageInfoAdd, fileNames, index + 1, errorMessages, errorMessages2);
+                            AddImageBatch(imageInfoAdd, fileNames, index + 1, errorMessages, errorDetails);
                             return;
                         }
 
-                        AddImageBatchComplete(errorMessages, errorMessages2);
+                        AddImageBatchComplete(errorMessages, errorDetails);
                     }, TaskScheduler.FromCurrentSynchronizationContext());
                 }
             }
@@ -1272,21 +1272,21 @@ namespace MarketingPlatform.Client.Keywords
                 Logger.Log(Logger.GetExceptionDetails(ex), true, true, "AddImageBatch");
 
                 errorMessages[index] = "上传图片失败！";
-                errorMessages2[index] = ex.Message;
+                errorDetails[index] = ex.Message;
 
                 // A read failure on one file still moves on to the next, so the batch always
                 // reaches AddImageBatchComplete.
                 if (index < fileNames.Length - 1)
                 {
-                    AddImageBatch(imageInfoAdd, fileNames, index + 1, errorMessages, errorMessages2);
+                    AddImageBatch(imageInfoAdd, fileNames, index + 1, errorMessages, errorDetails);
                     return;
                 }
 
-                AddImageBatchComplete(errorMessages, errorMessages2);
+                AddImageBatchComplete(errorMessages, errorDetails);
             }
         }
 
-        private void AddImageBatchComplete(string[] errorMessages, string[] errorMessages2)
+        private void AddImageBatchComplete(string[] errorMessages, string[] errorDetails)
         {
             _viewModel.NotifyHasProductImageChanged();
             SyncImage();
@@ -1295,7 +1295,7 @@ namespace MarketingPlatform.Client.Keywords
             {
                 if (!string.IsNullOrEmpty(errorMessages[i]))
                 {
-                    ThirdLevelMenuButtonDialog.ShowMessage(this, errorMessages[i], errorMessages2[i], false);
+                    ThirdLevelMenuButtonDialog.ShowMessage(this, errorMessages[i], errorDetails[i], false);
                     break;
                 }
             }

@@ -37,21 +37,21 @@ namespace MarketingPlatform.Client.Keywords
                 {
                     var data = result.Result;
                     _serviceArray = result.Result.Rows;
-                    var lenth = _serviceArray.Length;
+                    var length = _serviceArray.Length;
                     // Plans beyond the number of prepared columns are dropped, e.g. 5 plans with 4
                     // title cells show only the first 4.
-                    lenth = lenth > _textTitleArray.Length ? _textTitleArray.Length : lenth;
-                    string[] _textNameItems = { "发布平台数量", "平台会员级别", "推广产品数量", "首页关键词数量", "数据报表", "服务时间" };
+                    length = length > _textTitleArray.Length ? _textTitleArray.Length : length;
+                    string[] textNameItems = { "发布平台数量", "平台会员级别", "推广产品数量", "首页关键词数量", "数据报表", "服务时间" };
 
                     SetPriceVisible(false);
 
-                    InitializeDimensionAndFontSize(_textNameItems.Length, lenth);
+                    InitializeDimensionAndFontSize(textNameItems.Length, length);
 
                     // Row labels are filled in order, so _textNameArray must hold at least six
                     // cells, matching the six row indexes used below.
-                    for (var i = 0; i < _textNameItems.Length; i++)
+                    for (var i = 0; i < textNameItems.Length; i++)
                     {
-                        _textNameArray[i].Text = _textNameItems[i];
+                        _textNameArray[i].Text = textNameItems[i];
                     }
 
                     // The member-level row is fixed text for the first three columns, whatever
@@ -60,7 +60,7 @@ namespace MarketingPlatform.Client.Keywords
                     _textArrays[1][1].Text = "VIP会员";
                     _textArrays[1][2].Text = "VIP会员";
 
-                    for (var i = 0; i < lenth; i++)
+                    for (var i = 0; i < length; i++)
                     {
                         var service = _serviceArray[i];
 
@@ -117,7 +117,7 @@ namespace MarketingPlatform.Client.Keywords
                     }
 
                     // Column 0 holds the row labels, so plan i sits in grid column i + 1.
-                    for (var i = 0; i < lenth; i++)
+                    for (var i = 0; i < length; i++)
                     {
                         this.MainWrapper.ColumnDefinitions[i + 1].Width = new GridLength(1, GridUnitType.Star);
                         _borderColumnSeperatorArray[i].Visibility = Visibility.Visible;
@@ -125,7 +125,7 @@ namespace MarketingPlatform.Client.Keywords
 
                     // Unused columns are collapsed from the right, e.g. 4 title cells and 2 plans
                     // zero out grid columns 4 and 3 and hide separators 3 and 2.
-                    for (var i = 0; i < (_textTitleArray.Length - lenth); i++)
+                    for (var i = 0; i < (_textTitleArray.Length - length); i++)
                     {
                         this.MainWrapper.ColumnDefinitions[_textTitleArray.Length - i].Width = new GridLength(0);
                         _borderColumnSeperatorArray[_textTitleArray.Length - i - 1].Visibility = Visibility.Collapsed;

@@ -173,7 +173,7 @@ namespace MarketingPlatform.Client.Model
     public class BusinessInfoReleaseRecordModel { }
     public class CurrentServiceSiteModel { }
     public class HomeIndexModel { }
-    public class IssuueListSiteModel { }
+    public class IssueListSiteModel { }
     public class KeywordsRankingInfoModel { }
     public class KeywordsRankingListModel { }
     public class ProductSiteModel { }

@@ -20,10 +20,10 @@ namespace MarketingPlatform.Client.CommandLineParser
 
                 // Keys are matched lower-cased, so the dictionary must be built with lower-case
                 // names; arguments naming unknown switches are dropped silently.
-                string upperSwitchName = switchName.ToLowerInvariant();
-                if (switches.ContainsKey(upperSwitchName))
+                string lowerSwitchName = switchName.ToLowerInvariant();
+                if (switches.ContainsKey(lowerSwitchName))
                 {
-                    switches[upperSwitchName].AddSwitchValue(switchValue);
+                    switches[lowerSwitchName].AddSwitchValue(switchValue);
                 }
             }
         }
