@@ -33,8 +33,7 @@ namespace MarketingPlatform.Client
         /// </summary>
         public static void SetUserId()
         {
-            var sign = HttpClientHelper.LastToken;
-            sign = Util.GetToken(sign);
+            var sign = Util.GetToken(HttpClientHelper.LastToken);
             if (String.IsNullOrEmpty(sign))
                 return;
             // Only the first tab counts. Anything after it is ignored here.
@@ -79,8 +78,6 @@ namespace MarketingPlatform.Client
         {
             var user = userModel.UserInfo;
             var company = userModel.CompanyInfo;
-            var logo = company.CompanyLogo;
-            var license = company.CompanyLicense;
             // isDraft is formatted by string.Format, so it is sent as "True" or "False". The logo
             // and license values are the company's stored strings, passed through unchanged.
             return PostServiceResult<object>("api/user/center/edituser", new[] { new KeyValuePair<string, string>("isdraft", string.Format("{0}", isDraft)),
@@ -90,8 +87,8 @@ namespace MarketingPlatform.Client
                 //company
                 new KeyValuePair<string, string>("company", company.Name), new KeyValuePair<string, string>("industryid", company.Industry),
                 new KeyValuePair<string, string>("website", company.Website), new KeyValuePair<string, string>("address", company.Address),
-                new KeyValuePair<string, string>("companylogo", logo), new KeyValuePair<string, string>("qrcode", company.QRCode),
-                new KeyValuePair<string, string>("companylicense", license), new KeyValuePair<string, string>("introduce", company.Introduce) });
+                new KeyValuePair<string, string>("companylogo", company.CompanyLogo), new KeyValuePair<string, string>("qrcode", company.QRCode),
+                new KeyValuePair<string, string>("companylicense", company.CompanyLicense), new KeyValuePair<string, string>("introduce", company.Introduce) });
         }
 
         /// <summary>
@@ -130,8 +127,7 @@ namespace MarketingPlatform.Client
         {
             // The model is serialised here and sent through the string overload, which gives the
             // same body as the object overload.
-            var str = JsonConvert.SerializeObject(model);
-            return PostJson<object>("api/keyword/addproduct", str);
+            return PostJson<object>("api/keyword/addproduct", JsonConvert.SerializeObject(model));
         }
 
         /// <summary>
@@ -168,8 +164,7 @@ namespace MarketingPlatform.Client
         internal static BaseModel<object> CopyDiamondProductKeywords(List<int> proIds)
         {
             // The list is sent as a bare JSON array, for example [3,7]. An empty list sends [].
-            var str = JsonConvert.SerializeObject(proIds);
-            return PostJson<object>("api/keywords/copydiamondproduct", str);
+            return PostJson<object>("api/keywords/copydiamondproduct", JsonConvert.SerializeObject(proIds));
         }
 
         /// <summary>
@@ -181,8 +176,7 @@ namespace MarketingPlatform.Client
         {
             // The anonymous type's member names become the JSON keys "proId" and "count", so
             // renaming the parameters changes the wire format.
-            var str = JsonConvert.SerializeObject(new { proId, count });
-            return PostJson<object>("api/keywords/copykeywordsproduct", str);
+            return PostJson<object>("api/keywords/copykeywordsproduct", JsonConvert.SerializeObject(new { proId, count }));
         }
 
         /// <summary>
@@ -452,8 +446,7 @@ namespace MarketingPlatform.Client
         /// <param name="model">手工发布企业信息</param>
         internal static BaseModel<object> ManualReleaseBusinessInfo(BusinessInfoModel model)
         {
-            var str = JsonConvert.SerializeObject(model);
-            return PostJson<object>("api/keyword/manualreleasebusinessinfo", str);
+            return PostJson<object>("api/keyword/manualreleasebusinessinfo", JsonConvert.SerializeObject(model));
         }
         #endregion 批量发布企业信息
 
@@ -469,8 +462,8 @@ namespace MarketingPlatform.Client
                 new KeyValuePair<string, string>("pageIndex", string.Format("{0}", pageIndex)),
                 new KeyValuePair<string, string>("pageSize", "10"),
                 new KeyValuePair<string, string>("keyword", title),
-                new KeyValuePair<string, string>("begintime", (startDate ?? (DateTime?)null)?.ToString("yyyy-MM-dd") ?? ""),
-                new KeyValuePair<string, string>("endtime", (endDate ?? (DateTime?)null)?.ToString("yyyy-MM-dd") ?? "") });
+                new KeyValuePair<string, string>("begintime", startDate?.ToString("yyyy-MM-dd") ?? ""),
+                new KeyValuePair<string, string>("endtime", endDate?.ToString("yyyy-MM-dd") ?? "") });
         }
         /// <summary>
         /// 批量发布企业信息
@@ -482,8 +475,8 @@ namespace MarketingPlatform.Client
                 new KeyValuePair<string, string>("pageIndex", string.Format("{0}", pageIndex)),
                 new KeyValuePair<string, string>("pageSize", "10"),
                 new KeyValuePair<string, string>("keyword", title),
-                new KeyValuePair<string, string>("begintime", (startDate ?? (DateTime?)null)?.ToString("yyyy-MM-dd") ?? ""),
-                new KeyValuePair<string, string>("endtime", (endDate ?? (DateTime?)null)?.ToString("yyyy-MM-dd") ?? "") });
+                new KeyValuePair<string, string>("begintime", startDate?.ToString("yyyy-MM-dd") ?? ""),
+                new KeyValuePair<string, string>("endtime", endDate?.ToString("yyyy-MM-dd") ?? "") });
         }
 
         /// <summary>
@@ -499,8 +492,8 @@ namespace MarketingPlatform.Client
                 new KeyValuePair<string, string>("pageIndex", string.Format("{0}", pageIndex)),
                 new KeyValuePair<string, string>("pageSize", "10"),
                 new KeyValuePair<string, string>("keyword", title),
-                new KeyValuePair<string, string>("begintime", (startDate ?? (DateTime?)null)?.ToString("yyyy-MM-dd") ?? ""),
-                new KeyValuePair<string, string>("endtime", (endDate ?? (DateTime?)null)?.ToString("yyyy-MM-dd") ?? "") });
+                new KeyValuePair<string, string>("begintime", startDate?.ToString("yyyy-MM-dd") ?? ""),
+                new KeyValuePair<string, string>("endtime", endDate?.ToString("yyyy-MM-dd") ?? "") });
         }
         #endregion 关键词管理/批量发布企业信息
 
@@ -1076,9 +1069,8 @@ namespace MarketingPlatform.Client
         /// </summary>
         internal static BaseModel<object> AddOrEditWebsiteBanner(WebsiteBannerModel model)
         {
-            var str = JsonConvert.SerializeObject(model);
             // The serialised banner is sent as the raw JSON body.
-            return PostJson<object>("api/site/banner/edit", str);
+            return PostJson<object>("api/site/banner/edit", JsonConvert.SerializeObject(model));
         }
 
         /// <summary>
@@ -1448,11 +1440,9 @@ namespace MarketingPlatform.Client
         {
             // Data pairs are handed to the helper as they are. Null values, such as an unset date
             // or title, reach it unchanged.
-            var serviceResultModel = HttpClientHelper.GetResponseWithJsonAccept<BaseModel<T>>(url, data);
-            BaseModel<T> result = null;
-            if (serviceResultModel != null)
+            var result = HttpClientHelper.GetResponseWithJsonAccept<BaseModel<T>>(url, data);
+            if (result != null)
             {
-                result = serviceResultModel;
                 // A server result is returned to the caller even when it triggers a restart or
                 // logout, so callers still see its Code and Msg.
                 CheckNewVersion(result.Code);
@@ -1474,11 +1464,9 @@ namespace MarketingPlatform.Client
         /// </summary>
         private static BaseModel<T> PostServiceResult<T>(string url, IEnumerable<KeyValuePair<string, string>> data = null) where T : class, new()
         {
-            var serviceResultModel = HttpClientHelper.PostResponseWithJsonAccept<BaseModel<T>>(url, data);
-            BaseModel<T> result = null;
-            if (serviceResultModel != null)
+            var result = HttpClientHelper.PostResponseWithJsonAccept<BaseModel<T>>(url, data);
+            if (result != null)
             {
-                result = serviceResultModel;
                 CheckNewVersion(result.Code);
                 CheckUser(result.Code, result.Msg);
             }
@@ -1497,11 +1485,9 @@ namespace MarketingPlatform.Client
         /// </summary>
         private static BaseModel<T> PostJson<T>(string url, string data) where T : class, new()
         {
-            var serviceResultModel = HttpClientHelper.PostJsonWithJsonAccept<BaseModel<T>>(url, data);
-            BaseModel<T> result = null;
-            if (serviceResultModel != null)
+            var result = HttpClientHelper.PostJsonWithJsonAccept<BaseModel<T>>(url, data);
+            if (result != null)
             {
-                result = serviceResultModel;
                 CheckNewVersion(result.Code);
                 CheckUser(result.Code, result.Msg);
             }
@@ -1567,14 +1553,12 @@ namespace MarketingPlatform.Client
             // so resetting it for a new session has to happen elsewhere.
             if (System.Threading.Interlocked.CompareExchange(ref Launcher.HasLogout, 1, 0) == 0)
             {
-                string title = "";
                 // The title is always empty; only the server's message text reaches the user.
-                Launcher.ShowMessage(msg, title);
-                Window win = Launcher.MainWindow;
+                Launcher.ShowMessage(msg, "");
                 // The logout callback runs only when the main window is visible. If the window is
                 // missing or hidden, the message is still shown once and the flag still stays set,
                 // so no later response will retry the logout.
-                if (win?.Visibility == Visibility.Visible) Launcher.LogoutCallback?.Invoke();
+                if (Launcher.MainWindow?.Visibility == Visibility.Visible) Launcher.LogoutCallback?.Invoke();
             }
         }
     }

@@ -137,16 +137,14 @@ namespace MarketingPlatform.Client.Keywords
                                     ThirdLevelMenuButtonDialog.SetLoadingMaskVisible(this, false);
                                     if (t.Exception != null)
                                     {
-                                        var innerException = t.Exception?.InnerException;
-                                        var exceptionMsg = innerException?.Message;
+                                        var exceptionMsg = t.Exception?.InnerException?.Message;
                                         ThirdLevelMenuButtonDialog.ShowMessage(this, "上传图片失败！", exceptionMsg);
                                     }
                                     else
                                     {
                                         try
                                         {
-                                            var imageStream = new MemoryStream(data);
-                                            info.Stream = imageStream;
+                                            info.Stream = new MemoryStream(data);
                                             info.Path = filePath;
                                             info.IsAdded = true;
                                             var bitmap = new BitmapImage();
@@ -210,8 +208,7 @@ namespace MarketingPlatform.Client.Keywords
         /// </summary>
         public void Reset()
         {
-            var model = new BusinessInfoModel();
-            SetViewModel(model);
+            SetViewModel(new BusinessInfoModel());
             this.TxtContent.HtmlText = "";
             SetValidatable(false);
         }
@@ -257,8 +254,7 @@ namespace MarketingPlatform.Client.Keywords
             }
             if (string.IsNullOrWhiteSpace(_viewModel.ProductKeywords))
             {
-                var errorMsg = "“关键词”是必填项！";
-                ThirdLevelMenuButtonDialog.ShowMessage(this, errorMsg);
+                ThirdLevelMenuButtonDialog.ShowMessage(this, "“关键词”是必填项！");
                 return;
             }
             if (string.IsNullOrWhiteSpace(this.TxtContent.Text))
@@ -363,7 +359,7 @@ namespace MarketingPlatform.Client.Keywords
                 ThirdLevelMenuButtonDialog.ShowMessage(this, ex.Message);
                 return null;
             }
-            var model = new BusinessInfoModel
+            return new BusinessInfoModel
             {
                 Name = _viewModel.Title?.Trim(),
                 Keywords = string.Join("|", keywords),
@@ -371,7 +367,6 @@ namespace MarketingPlatform.Client.Keywords
                 Price = price,
                 ProUnit = _viewModel.Unit?.Trim(),
             };
-            return model;
         }
 
         private void SetViewModel(BusinessInfoModel model)
@@ -440,8 +435,7 @@ namespace MarketingPlatform.Client.Keywords
             {
                 if (textBox.Visibility == Visibility.Visible && !string.IsNullOrWhiteSpace(textBox.Text))
                 {
-                    var text = textBox.Text;
-                    sb.Append(text).Append(',');
+                    sb.Append(textBox.Text).Append(',');
                 }
             }
             if (sb.Length > 0)
@@ -592,8 +586,7 @@ namespace MarketingPlatform.Client.Keywords
                         ThirdLevelMenuButtonDialog.SetLoadingMaskVisible(this, false);
                         if (t.Exception != null)
                         {
-                            var innerException = t.Exception?.InnerException;
-                            var exceptionMsg = innerException?.Message;
+                            var exceptionMsg = t.Exception?.InnerException?.Message;
                             // The two arrays are indexed by file position, so every file has its
                             // own title and detail slot. A slot left null means that file
                             // succeeded.
@@ -758,7 +751,6 @@ namespace MarketingPlatform.Client.Keywords
                 existedImages.Add(image);
             }
 
-            var w = ImageWrapper.ColumnDefinitions.Count;
             var n = 0;
             foreach (var item in _viewModel.ImageRecordList)
             {
@@ -797,8 +789,8 @@ namespace MarketingPlatform.Client.Keywords
                 }
                 // Record n goes to row n / 3, column n % 3. For example, n = 4 lands at row 1,
                 // column 1.
-                Grid.SetRow(image, n / w);
-                Grid.SetColumn(image, n % w);
+                Grid.SetRow(image, n / columnCount);
+                Grid.SetColumn(image, n % columnCount);
                 n++;
             }
         }

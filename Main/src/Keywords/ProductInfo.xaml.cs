@@ -126,9 +126,7 @@ namespace MarketingPlatform.Client.Keywords
         {
             SetValidatable(false, true);
 
-            var model = new KeyWordModel();
-
-            SetViewModel(model);
+            SetViewModel(new KeyWordModel());
             _viewModel.ProductId = 0;
 
             TxtErrorInfo.Visibility = Visibility.Collapsed;
@@ -147,9 +145,7 @@ namespace MarketingPlatform.Client.Keywords
 
             if (string.IsNullOrWhiteSpace(_viewModel.ProductKeywords))
             {
-                var message = "“产品关键词”是必选项！";
-
-                ThirdLevelMenuButtonDialog.ShowMessage(this, message, false);
+                ThirdLevelMenuButtonDialog.ShowMessage(this, "“产品关键词”是必选项！", false);
                 return;
             }
 
@@ -403,7 +399,7 @@ namespace MarketingPlatform.Client.Keywords
 
             int[] titleIds = _viewModel.ProductId > 0 ? null : _viewModel.ProductTitles.Titles.Select(p => p.Id).ToArray();
 
-            var model = new KeyWordModel()
+            return new KeyWordModel()
             {
                 Id = _viewModel.ProductId,
                 IsDraft = _viewModel.IsSaveDraft.ToString(),
@@ -417,7 +413,6 @@ namespace MarketingPlatform.Client.Keywords
                 OnlyIntroductionIds = true,
                 TitleIds = titleIds,
             };
-            return model;
         }
 
         private void SetViewModel(KeyWordModel model)
@@ -1084,8 +1079,7 @@ namespace MarketingPlatform.Client.Keywords
 
                             try
                             {
-                                var stream = new System.IO.MemoryStream(data);
-                                info.Stream = stream;
+                                info.Stream = new System.IO.MemoryStream(data);
 
                                 // In read-only content-edit mode the replacement goes to the
                                 // server right away through EditImage, rather than waiting for a
@@ -1492,10 +1486,8 @@ namespace MarketingPlatform.Client.Keywords
             {
                 return true;
             }
-            var index = 0;
-            var index2 = keywords.IndexOf(_previousProductName);
-            index = index2;
-            if (index2 != -1 && index == keywords.LastIndexOf(_previousProductName))
+            var index = keywords.IndexOf(_previousProductName);
+            if (index != -1 && index == keywords.LastIndexOf(_previousProductName))
             {
                 return true;
             }

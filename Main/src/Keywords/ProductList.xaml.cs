@@ -99,7 +99,6 @@ namespace MarketingPlatform.Client.Keywords
                         // last successful page load.
                         _viewModel.LeftCount = result.Result.Left;
                         _viewModel.Records.Clear();
-                        var Rows = result.Result.Rows;
 
 
                         ClearUnavailableInfo();
@@ -109,7 +108,7 @@ namespace MarketingPlatform.Client.Keywords
 
 
                         // 绑定记录信息
-                        foreach (ProductSearchResultRecord item in Rows)
+                        foreach (ProductSearchResultRecord item in result.Result.Rows)
                         {
                             _viewModel.Records.Add(new ProductRecordInfo
                             {

@@ -33,9 +33,7 @@ namespace MarketingPlatform.Client.Keywords
             {
                 // Only ToAudit blocks editing, so drafts, failed, running and paused products are
                 // all editable.
-                var canEdit = this.Status != ProductStatus.ToAudit;
-
-                return canEdit;
+                return this.Status != ProductStatus.ToAudit;
             }
         }
 
@@ -48,9 +46,7 @@ namespace MarketingPlatform.Client.Keywords
             {
                 // Recall is the exact complement of CanEdit: a product under review can be
                 // recalled but not edited.
-                var canRecall = this.Status == ProductStatus.ToAudit;
-
-                return canRecall;
+                return this.Status == ProductStatus.ToAudit;
             }
         }
 
@@ -63,8 +59,7 @@ namespace MarketingPlatform.Client.Keywords
             {
                 // Only products that never ran may be deleted; Success and Suspension rows keep
                 // their history.
-                var canDelete = this.Status == ProductStatus.Draft || this.Status == ProductStatus.Failure;
-                return canDelete;
+                return this.Status == ProductStatus.Draft || this.Status == ProductStatus.Failure;
             }
         }
 
@@ -76,9 +71,7 @@ namespace MarketingPlatform.Client.Keywords
             get
             {
                 // Scheduling needs a product that passed review, whether it is running or paused.
-                var canSetReleaseOption = this.Status == ProductStatus.Success || this.Status == ProductStatus.Suspension;
-
-                return canSetReleaseOption;
+                return this.Status == ProductStatus.Success || this.Status == ProductStatus.Suspension;
             }
         }
 
@@ -91,9 +84,7 @@ namespace MarketingPlatform.Client.Keywords
             {
                 // Pause applies only while running; CanContinue covers the reverse step from
                 // Suspension.
-                var canReject = this.Status == ProductStatus.Success;
-
-                return canReject;
+                return this.Status == ProductStatus.Success;
             }
         }
 
@@ -104,8 +95,7 @@ namespace MarketingPlatform.Client.Keywords
         {
             get
             {
-                var canEdit = this.Status == ProductStatus.Suspension;
-                return canEdit;
+                return this.Status == ProductStatus.Suspension;
             }
         }
     }

@@ -35,7 +35,6 @@ namespace MarketingPlatform.Client.Keywords
 
                 if (result.IsSuccess)
                 {
-                    var data = result.Result;
                     _serviceArray = result.Result.Rows;
                     var length = _serviceArray.Length;
                     // Plans beyond the number of prepared columns are dropped, e.g. 5 plans with 4
