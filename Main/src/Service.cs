@@ -1514,7 +1514,7 @@ namespace MarketingPlatform.Client
         {
             // Only the exact value -1 triggers a restart. Other negative codes, including the
             // int.MinValue used for no response, do not.
-            if(code == -1)
+            if(code == (int)ResultCode.Error_Common_HasNewVersion)
             {
                 // Code -1 means the server wants a newer client. Restart must run on the UI
                 // thread: it runs right away when already there, otherwise it is queued at Send
@@ -1530,7 +1530,7 @@ namespace MarketingPlatform.Client
             // Code 1000 means the server no longer recognises the user. Each code is checked on
             // its own. A response cannot be both -1 and 1000, so it triggers at most one of
             // restart or logout.
-            if (code == 1000)
+            if (code == (int)ResultCode.Error_User_NotFindUser)
             {
                 // This uses the same thread rule as the version check, and msg is passed through
                 // to the UI thread. On a worker thread the logout happens later, after the caller

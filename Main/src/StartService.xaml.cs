@@ -91,7 +91,7 @@ namespace MarketingPlatform.Client
             // height and fonts as they were.
             if (rowCount <= 0)
             {
-                for (int i = 0; i < 9; i++)
+                for (int i = 0; i < _textArrays.Length; i++)
                 {
                     MainWrapper.RowDefinitions[1 + i].Height = new GridLength(0);
                 }
@@ -110,7 +110,7 @@ namespace MarketingPlatform.Client
                     MainWrapper.RowDefinitions[1 + i].Height = new GridLength(rowHeight);
                 }
 
-                for (int i = rowCount; i < 9; i++)
+                for (int i = rowCount; i < _textArrays.Length; i++)
                 {
                     MainWrapper.RowDefinitions[1 + i].Height = new GridLength(0);
                 }
@@ -134,7 +134,7 @@ namespace MarketingPlatform.Client
                     MainWrapper.RowDefinitions[1 + i].Height = new GridLength(rowHeight);
                 }
 
-                for (int i = rowCount; i < 9; i++)
+                for (int i = rowCount; i < _textArrays.Length; i++)
                 {
                     MainWrapper.RowDefinitions[1 + i].Height = new GridLength(0);
                 }
@@ -168,7 +168,7 @@ namespace MarketingPlatform.Client
             {
                 // Grid column 0 holds the names, so plan column i sits at grid column 1 + i and
                 // removal counts down from 3.
-                MainWrapper.ColumnDefinitions[3 - i].Width = new GridLength(0);
+                MainWrapper.ColumnDefinitions[_textTitleArray.Length - i].Width = new GridLength(0);
 
                 _borderColumnSeperatorArray[_textTitleArray.Length - i - 1].Visibility = Visibility.Collapsed;
             }

@@ -417,7 +417,7 @@ namespace MarketingPlatform.Client.Keywords
 
         private void SetViewModel(KeyWordModel model)
         {
-            if (model.Audit != null && model.Audit.State == 2)
+            if (model.Audit != null && model.Audit.State == (int)ProductStatus.Failure)
             {
                 TxtErrorInfo.Text = model.Audit.StateMsg;
                 TxtErrorInfo.Visibility = Visibility.Visible;

@@ -151,7 +151,7 @@ namespace MarketingPlatform.Client.Keywords
                         case nameof(ProductKeywords): {
                                 if (!this.IsSaveDraft && string.IsNullOrWhiteSpace(ProductKeywords)) {
                                     msg = "“产品关键词”是必填项！";
-                                } else if (ProductKeywords != null && BusinessHelper.GetProductKeywords(ProductKeywords).Count() > 200) {
+                                } else if (ProductKeywords != null && BusinessHelper.GetProductKeywords(ProductKeywords).Count() > Const.MaxKeywordCountKeywords) {
                                     msg = "“产品关键词”最多 200 个！";
                                 }
                                 break;
