@@ -1435,16 +1435,16 @@ namespace MarketingPlatform.Client.Keywords
             {
                 _keywordsFormatList.Clear();
                 // With no earlier name there is nothing to replace, so the keyword list becomes
-                // empty at line 1418.
+                // empty when it is joined below.
                 if (!string.IsNullOrWhiteSpace(_previousProductName))
                 {
                     // Keywords that contain the old name zero times or more than once fail
                     // CheckKeywords and are left out, which removes them from the product. This is
-                    // the loss the dialog at line 1445 warns about.
+                    // the loss the dialog in BtnEditProductName_Click warns about.
                     var list = BusinessHelper.GetProductKeywords(_viewModel.ProductKeywords).OrderBy(p => p.Length).ThenBy(p => p).Where(p => CheckKeywords(p));
                     foreach (var info in list)
                     {
-                        // Same growth rule as line 1375: a keyword that already contains the
+                        // Same growth rule as the branch above: a keyword that already contains the
                         // longer new name is kept verbatim.
                         if (_viewModel.ProductName?.Trim().Length > _previousProductName?.Trim().Length
                             && info.IndexOf(_viewModel.ProductName?.Trim(), StringComparison.Ordinal) > -1)
@@ -1454,7 +1454,7 @@ namespace MarketingPlatform.Client.Keywords
                         }
                         else
                         {
-                            // string.Replace here is case-sensitive, but the filter at line 1394
+                            // string.Replace here is case-sensitive, but the CheckKeywords filter above
                             // matched case-sensitively too, so the old name is present in info.
                             keywordFormat = info.Replace(_previousProductName, "{0}");
                             keywords.Add(string.Format(keywordFormat, _viewModel.ProductName));
